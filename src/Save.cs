@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -79,6 +80,84 @@ public class SerializatorBinary
     }
 }
 
+
+/// <summary>
+/// Key-value store of profiles and settings, kept in one file in persistentDataPath.
+/// </summary>
+public static class Save_Load
+{
+    static string _path;
+    static DataState _state = new DataState();
+
+    /// <summary>
+    /// Reads the file when there is one; a missing key reads as its type's default.
+    /// </summary>
+    public static void Initialize(string fileName)
+    {
+        _path = Path.Combine(Application.persistentDataPath, fileName);
+        _state = File.Exists(_path) ? SerializatorBinary.LoadBinary(_path) : new DataState();
+    }
+
+    public static void SaveToDisk()
+    {
+        SerializatorBinary.SaveBinary(_state, _path);
+    }
+
+    public static bool HasKey(string key)
+    {
+        return Find(key) != null;
+    }
+
+    public static void SetString(string key, string value)
+    {
+        Save_Data item = Find(key);
+        if (item != null)
+            item.Value = value;
+        else
+            _state.AddItem(new Save_Data(key, value));
+    }
+
+    public static string GetString(string key)
+    {
+        Save_Data item = Find(key);
+        return item != null ? item.Value : null;
+    }
+
+    public static void SetInt(string key, int value)
+    {
+        SetString(key, value.ToString(CultureInfo.InvariantCulture));
+    }
+
+    public static int GetInt(string key)
+    {
+        return HasKey(key) ? int.Parse(GetString(key), CultureInfo.InvariantCulture) : 0;
+    }
+
+    public static void SetFloat(string key, float value)
+    {
+        SetString(key, value.ToString(CultureInfo.InvariantCulture));
+    }
+
+    public static float GetFloat(string key)
+    {
+        return HasKey(key) ? float.Parse(GetString(key), CultureInfo.InvariantCulture) : 0;
+    }
+
+    public static void SetBool(string key, bool value)
+    {
+        SetString(key, value.ToString());
+    }
+
+    public static bool GetBool(string key)
+    {
+        return HasKey(key) && bool.Parse(GetString(key));
+    }
+
+    static Save_Data Find(string key)
+    {
+        return _state.items.Find(item => item.Key == key);
+    }
+}
 
 public class Save_Util : MonoBehaviour
 {
