@@ -101,8 +101,7 @@ public class Audio_Setting : MonoBehaviour {
         }
         else
         {
-            // Always page 1 here, so only two pages are ever reached by stepping.
-            _panel_Help[1].SetActive(true);
+            _panel_Help[_count_Help].SetActive(true);
         }
     }
 
@@ -110,12 +109,12 @@ public class Audio_Setting : MonoBehaviour {
     {
         // Converts the linear slider value to decibels: 1 gives 0 dB, 0.1 gives -20 dB. A value of
         // 0 gives negative infinity, so the slider minimum should stay above 0.
-        _audio_Mixer.SetFloat("fxVolume", Mathf.Log(sliderValue) * 20);
+        _audio_Mixer.SetFloat("fxVolume", Mathf.Log10(sliderValue) * 20);
     }
 
     public void Set_Music_Volume(float sliderValue)     //слайдер музыки
     {
-        _audio_Mixer.SetFloat("musicVolume", Mathf.Log(sliderValue) * 20);
+        _audio_Mixer.SetFloat("musicVolume", Mathf.Log10(sliderValue) * 20);
     }
 
     public void Play_FX_Menu(int count)                 //проигрывает звук по кнопкам в меню

@@ -274,7 +274,7 @@ public class GameManagers : MonoBehaviour
             case 2:
                 instance.countLevelsTwo++;
 
-                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsOne];
+                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsTwo];
                 PlayerPrefs.SetInt("openleveltwo", instance.countLevelsTwo);
                 PlayerPrefs.Save();
                 instance.countLevelsTwo = PlayerPrefs.GetInt("openleveltwo");
@@ -297,7 +297,7 @@ public class GameManagers : MonoBehaviour
             case 3:
                 instance.countLevelsThree++;
 
-                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsOne];
+                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsThree];
                 PlayerPrefs.SetInt("openlevelthree", instance.countLevelsThree);
                 PlayerPrefs.Save();
                 instance.countLevelsThree = PlayerPrefs.GetInt("openlevelthree");
@@ -320,7 +320,7 @@ public class GameManagers : MonoBehaviour
             case 4:
                 instance.countLevelsFour++;
 
-                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsOne];
+                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsFour];
                 PlayerPrefs.SetInt("openlevelfour", instance.countLevelsFour);
                 PlayerPrefs.Save();
                 instance.countLevelsFour = PlayerPrefs.GetInt("openlevelfour");
@@ -343,7 +343,7 @@ public class GameManagers : MonoBehaviour
             case 5:
                 instance.countLevelsFive++;
 
-                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsOne];
+                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsFive];
                 PlayerPrefs.SetInt("openlevelfive", instance.countLevelsFive);
                 PlayerPrefs.Save();
                 instance.countLevelsFive = PlayerPrefs.GetInt("openlevelfive");
@@ -366,7 +366,7 @@ public class GameManagers : MonoBehaviour
             case 6:
                 instance.countLevelsSix++;
 
-                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsOne];
+                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsSix];
                 PlayerPrefs.SetInt("openlevelsix", instance.countLevelsSix);
                 PlayerPrefs.Save();
                 instance.countLevelsSix = PlayerPrefs.GetInt("openlevelsix");
@@ -389,7 +389,7 @@ public class GameManagers : MonoBehaviour
             case 7:
                 instance.countLevelsSeven++;
 
-                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsOne];
+                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsSeven];
                 PlayerPrefs.SetInt("openlevelseven", instance.countLevelsSeven);
                 PlayerPrefs.Save();
                 instance.countLevelsSeven = PlayerPrefs.GetInt("openlevelseven");
@@ -413,7 +413,7 @@ public class GameManagers : MonoBehaviour
                 // Level 8 unlocks nothing more. Its tenth win loads scene 3 instead of scene 2.
                 instance.countLevelsEight++;
 
-                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsOne];
+                Background.GetComponent<SpriteRenderer>().sprite = sprites[instance.countLevelsEight];
                 PlayerPrefs.SetInt("openleveleight", instance.countLevelsEight);
                 PlayerPrefs.Save();
                 instance.countLevelsEight = PlayerPrefs.GetInt("openleveleight");

@@ -89,9 +89,9 @@ public class LevelManagers : MonoBehaviour
     {
         audio = Audio_Setting.Instatnce;
         instance = SaveData.instance;
-        // A full run of a stage sets its counter to 5 or 10; it is cleared here so the win is
-        // counted once per visit.
-        if (instance.countLevelsOne == 5)
+        // A full run of a stage sets its counter to 10; it is cleared here so the win is counted
+        // once per visit.
+        if (instance.countLevelsOne == 10)
         {
             instance.countLevelsOne = 0;
            PlayerPrefs.SetInt("openlevelone", instance.countLevelsOne);

@@ -332,8 +332,7 @@ public class Main_Menu : MonoBehaviour {
         }
         else
         {
-            // As in Audio_Setting, stepping only ever shows page 1 before wrapping.
-            _panel_Help[1].SetActive(true);
+            _panel_Help[_count_Help].SetActive(true);
         }
     }
 
