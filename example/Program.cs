@@ -82,7 +82,8 @@ void Call(string command, string arg)
     Type type = typeof(Main_Menu).Assembly.GetTypes().FirstOrDefault(t => t.Name == parts[0]);
     Object target = type == null ? null : Object.FindObjectsOfType(type).FirstOrDefault();
     MethodInfo method = target == null || parts.Length != 2 ? null
-        : type.GetMethods().FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == (arg == null ? 0 : 1));
+        : type.GetMethods().FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == (arg == null ? 0 : 1)
+            || m.Name == parts[1] && arg == null && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(Text));
     if (method == null)
     {
         Console.WriteLine("no live " + command + (arg == null ? "()" : "(argument)"));
@@ -90,13 +91,13 @@ void Call(string command, string arg)
     }
     Text typed = null;
     object[] args = new object[0];
-    if (arg != null)
+    if (method.GetParameters().Length == 1)
     {
         Type wanted = method.GetParameters()[0].ParameterType;
         if (wanted == typeof(Text))
         {
             typed = new GameObject("Typed").AddComponent<Text>();
-            typed.text = arg;
+            typed.text = arg ?? "";
             args = new object[] { typed };
         }
         else if (wanted == typeof(Profile))
