@@ -15,7 +15,6 @@ namespace UnityEngine
 
         public static float timeScale = 1;
         public static float deltaTime { get; private set; }
-        public static float time => (float)scaled;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float seconds)

@@ -31,17 +31,10 @@ namespace UnityEngine
             return original is GameObject ? (T)(object)copy : (T)(object)copy.components[source.components.IndexOf((Component)(object)original)];
         }
 
+        /// <summary>Ends a GameObject and its children at once, calling OnDisable on its enabled behaviours.</summary>
         public static void Destroy(Object obj)
         {
-            if (obj is GameObject g)
-                g.Kill();
-            else if (obj is Component c && !c.destroyed)
-            {
-                if (c.gameObject.activeInHierarchy && c is Behaviour { enabled: true })
-                    Host.Notify(c, false);
-                c.destroyed = true;
-                c.gameObject.components.Remove(c);
-            }
+            (obj as GameObject)?.Kill();
         }
 
         public static void DontDestroyOnLoad(Object target) => (target as GameObject ?? ((Component)target).gameObject).keep = true;
@@ -60,6 +53,7 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
+        /// <summary>A RectTransform among the types makes the object's transform one, as for UI objects.</summary>
         public GameObject(string name = "New Game Object", params Type[] types)
         {
             this.name = name;
@@ -67,8 +61,6 @@ namespace UnityEngine
             root.gameObject = this;
             components.Add(root);
             Host.objects.Add(this);
-            foreach (var type in types.Where(t => !typeof(Transform).IsAssignableFrom(t)))
-                AddComponent(type);
         }
 
         public Transform transform => (Transform)components[0];
