@@ -278,7 +278,7 @@ namespace UnityEngine
         public static void Frame(float seconds)
         {
             Time.Advance(seconds);
-            var behaviours = objects.ToList().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            var behaviours = Behaviours();
             foreach (var b in behaviours.Where(b => !b.started))
                 if (Runs(b))
                 {
@@ -312,6 +312,8 @@ namespace UnityEngine
             Application.persistentDataPath = dataPath;
             PlayerPrefs.Forget();
         }
+
+        static List<MonoBehaviour> Behaviours() => objects.ToList().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 
         static bool Runs(Behaviour b) => !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy;
 
@@ -389,7 +391,7 @@ namespace UnityEngine
 
         internal static void Quit()
         {
-            foreach (var c in objects.ToList().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+            foreach (var c in Behaviours())
                 if (c.awoken && !c.destroyed)
                     Call(c, "OnApplicationQuit");
         }
