@@ -82,8 +82,8 @@ void Call(string command, string arg)
     Type type = typeof(Main_Menu).Assembly.GetTypes().FirstOrDefault(t => t.Name == parts[0]);
     Object target = type == null ? null : Object.FindObjectsOfType(type).FirstOrDefault();
     MethodInfo method = target == null || parts.Length != 2 ? null
-        : type.GetMethods().FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == (arg == null ? 0 : 1)
-            || m.Name == parts[1] && arg == null && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(Text));
+        : type.GetMethods().Where(m => m.Name == parts[1]).FirstOrDefault(m => m.GetParameters().Length == (arg == null ? 0 : 1)
+            || arg == null && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(Text));
     if (method == null)
     {
         Console.WriteLine("no live " + command + (arg == null ? "()" : "(argument)"));
