@@ -170,7 +170,7 @@ public class Audio_Setting : MonoBehaviour {
         Save_Load.SetBool("windowMode", _window_Mode);
 
         // Fixed 1360x768 whichever way the mode is toggled.
-        Screen.SetResolution(1360, 768, _window_Mode);
+        Screen.SetResolution(1360, 768, !_window_Mode);
 
     }
 

@@ -50,7 +50,9 @@ public class MenuTests
         menu.Button_Create_Profile(Game.Typed("Ann"));
         var audio = Game.Find<Audio_Setting>();
         Assert.Equal(1360, Screen.width);
+        Assert.False(Screen.fullScreen);
         audio.Button_Windowed_Mode();
+        Assert.True(Screen.fullScreen);
         Game.Get<Slider>(audio, "_slider_Volume_Music").value = 0.5f;
         Game.Get<Slider>(audio, "_slider_Volume_FX").value = 0.25f;
         Application.Quit();
