@@ -72,7 +72,7 @@ public class SerializatorBinary
         BinaryFormatter bf = new BinaryFormatter();
         bf.Binder = new DataStateBinder();
         // FileMode.Open throws FileNotFoundException when no save file exists yet.
-        FileStream stream = new FileStream(dataPath, FileMode.Open);
+        using FileStream stream = new FileStream(dataPath, FileMode.Open);
 
         DataState data = (DataState)bf.Deserialize(stream);
         stream.Close();
