@@ -120,7 +120,8 @@ void Call(string command, string arg)
 // The scene, the active objects with the text they show, and the card table pile by pile.
 void Show()
 {
-    Console.WriteLine("scene " + scene + ", music " + Audio_Setting.Instatnce?._source_Music.clip?.name);
+    Console.WriteLine("scene " + scene + ", music " + Audio_Setting.Instatnce?._source_Music.clip?.name
+        + ", screen " + Screen.width + "x" + Screen.height + (Screen.fullScreen ? " fullscreen" : " windowed"));
     var table = Object.FindObjectsOfType<FreeCellBehavior>().FirstOrDefault();
     foreach (var t in Object.FindObjectsOfType<Transform>())
     {
