@@ -117,7 +117,7 @@ void Call(string command, string arg)
         Object.Destroy(typed.gameObject);
 }
 
-// The scene, the active objects with the text they show, and the card table pile by pile.
+// The scene, the music, the screen, the active objects with the text they show, and the card table pile by pile.
 void Show()
 {
     Console.WriteLine("scene " + scene + ", music " + Audio_Setting.Instatnce?._source_Music.clip?.name
