@@ -147,7 +147,7 @@ public class GameManagers : MonoBehaviour
                     FreeCellBehavior.Cells = 4;
                     FreeCellBehavior.Suits = 4;
                     FreeCellBehavior.Stacks = 9;
-                    FreeCellBehavior.Instance.StartCoroutine((FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000))));
+                    FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
                     // This is the saved win count for the level. PlayerPrefs.GetInt returns 0 for
                     // a missing key, so a first play shows sprites[0]. The sprites array needs an
                     // entry for every count that can be stored.
@@ -158,7 +158,7 @@ public class GameManagers : MonoBehaviour
                     FreeCellBehavior.Cells = 5;
                     FreeCellBehavior.Suits = 5;
                     FreeCellBehavior.Stacks = 11;
-                    FreeCellBehavior.Instance.StartCoroutine((FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000))));
+                    FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
                     int b = PlayerPrefs.GetInt("openleveltwo");
                     Background.GetComponent<SpriteRenderer>().sprite = sprites[b];
                     break;
@@ -166,7 +166,7 @@ public class GameManagers : MonoBehaviour
                     FreeCellBehavior.Cells = 4;
                     FreeCellBehavior.Suits = 5;
                     FreeCellBehavior.Stacks = 10;
-                    FreeCellBehavior.Instance.StartCoroutine((FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000))));
+                    FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
                     int c = PlayerPrefs.GetInt("openlevelthree");
                     Background.GetComponent<SpriteRenderer>().sprite = sprites[c];
                     break;
@@ -174,7 +174,7 @@ public class GameManagers : MonoBehaviour
                     FreeCellBehavior.Cells = 6;
                     FreeCellBehavior.Suits = 6;
                     FreeCellBehavior.Stacks = 12;
-                    FreeCellBehavior.Instance.StartCoroutine((FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000))));
+                    FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
                     int d = PlayerPrefs.GetInt("openlevelfour");
                     Background.GetComponent<SpriteRenderer>().sprite = sprites[d];
                     break;
@@ -182,7 +182,7 @@ public class GameManagers : MonoBehaviour
                     FreeCellBehavior.Cells = 4;
                     FreeCellBehavior.Suits = 4;
                     FreeCellBehavior.Stacks = 8;
-                    FreeCellBehavior.Instance.StartCoroutine((FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000))));
+                    FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
                     int g = PlayerPrefs.GetInt("openlevelfive");
                     Background.GetComponent<SpriteRenderer>().sprite = sprites[g];
                     break;
@@ -190,7 +190,7 @@ public class GameManagers : MonoBehaviour
                     FreeCellBehavior.Cells = 4;
                     FreeCellBehavior.Suits = 5;
                     FreeCellBehavior.Stacks = 9;
-                    FreeCellBehavior.Instance.StartCoroutine((FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000))));
+                    FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
                     int h = PlayerPrefs.GetInt("openlevelsix");
                     Background.GetComponent<SpriteRenderer>().sprite = sprites[h];
                     break;
@@ -198,7 +198,7 @@ public class GameManagers : MonoBehaviour
                     FreeCellBehavior.Cells = 4;
                     FreeCellBehavior.Suits = 6;
                     FreeCellBehavior.Stacks = 11;
-                    FreeCellBehavior.Instance.StartCoroutine((FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000))));
+                    FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
                     int r = PlayerPrefs.GetInt("openlevelseven");
                     Background.GetComponent<SpriteRenderer>().sprite = sprites[r];
                     break;
@@ -206,7 +206,7 @@ public class GameManagers : MonoBehaviour
                     FreeCellBehavior.Cells = 3;
                     FreeCellBehavior.Suits = 4;
                     FreeCellBehavior.Stacks = 8;
-                    FreeCellBehavior.Instance.StartCoroutine((FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000))));
+                    FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
                     int s = PlayerPrefs.GetInt("openleveleight");
                     Background.GetComponent<SpriteRenderer>().sprite = sprites[s];
                     break;
