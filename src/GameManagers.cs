@@ -151,64 +151,56 @@ public class GameManagers : MonoBehaviour
                     // This is the saved win count for the level. PlayerPrefs.GetInt returns 0 for
                     // a missing key, so a first play shows sprites[0]. The sprites array needs an
                     // entry for every count that can be stored.
-                    int a = PlayerPrefs.GetInt("openlevelone");
-                    Background.GetComponent<SpriteRenderer>().sprite = sprites[a];
+                    Background.GetComponent<SpriteRenderer>().sprite = sprites[PlayerPrefs.GetInt("openlevelone")];
                     break;
                 case 2:
                     FreeCellBehavior.Cells = 5;
                     FreeCellBehavior.Suits = 5;
                     FreeCellBehavior.Stacks = 11;
                     FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
-                    int b = PlayerPrefs.GetInt("openleveltwo");
-                    Background.GetComponent<SpriteRenderer>().sprite = sprites[b];
+                    Background.GetComponent<SpriteRenderer>().sprite = sprites[PlayerPrefs.GetInt("openleveltwo")];
                     break;
                 case 3:
                     FreeCellBehavior.Cells = 4;
                     FreeCellBehavior.Suits = 5;
                     FreeCellBehavior.Stacks = 10;
                     FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
-                    int c = PlayerPrefs.GetInt("openlevelthree");
-                    Background.GetComponent<SpriteRenderer>().sprite = sprites[c];
+                    Background.GetComponent<SpriteRenderer>().sprite = sprites[PlayerPrefs.GetInt("openlevelthree")];
                     break;
                 case 4:
                     FreeCellBehavior.Cells = 6;
                     FreeCellBehavior.Suits = 6;
                     FreeCellBehavior.Stacks = 12;
                     FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
-                    int d = PlayerPrefs.GetInt("openlevelfour");
-                    Background.GetComponent<SpriteRenderer>().sprite = sprites[d];
+                    Background.GetComponent<SpriteRenderer>().sprite = sprites[PlayerPrefs.GetInt("openlevelfour")];
                     break;
                 case 5:
                     FreeCellBehavior.Cells = 4;
                     FreeCellBehavior.Suits = 4;
                     FreeCellBehavior.Stacks = 8;
                     FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
-                    int g = PlayerPrefs.GetInt("openlevelfive");
-                    Background.GetComponent<SpriteRenderer>().sprite = sprites[g];
+                    Background.GetComponent<SpriteRenderer>().sprite = sprites[PlayerPrefs.GetInt("openlevelfive")];
                     break;
                 case 6:
                     FreeCellBehavior.Cells = 4;
                     FreeCellBehavior.Suits = 5;
                     FreeCellBehavior.Stacks = 9;
                     FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
-                    int h = PlayerPrefs.GetInt("openlevelsix");
-                    Background.GetComponent<SpriteRenderer>().sprite = sprites[h];
+                    Background.GetComponent<SpriteRenderer>().sprite = sprites[PlayerPrefs.GetInt("openlevelsix")];
                     break;
                 case 7:
                     FreeCellBehavior.Cells = 4;
                     FreeCellBehavior.Suits = 6;
                     FreeCellBehavior.Stacks = 11;
                     FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
-                    int r = PlayerPrefs.GetInt("openlevelseven");
-                    Background.GetComponent<SpriteRenderer>().sprite = sprites[r];
+                    Background.GetComponent<SpriteRenderer>().sprite = sprites[PlayerPrefs.GetInt("openlevelseven")];
                     break;
                 case 8:
                     FreeCellBehavior.Cells = 3;
                     FreeCellBehavior.Suits = 4;
                     FreeCellBehavior.Stacks = 8;
                     FreeCellBehavior.Instance.StartCoroutine(FreeCellBehavior.Instance.NewGame(UnityEngine.Random.Range(1, 20000)));
-                    int s = PlayerPrefs.GetInt("openleveleight");
-                    Background.GetComponent<SpriteRenderer>().sprite = sprites[s];
+                    Background.GetComponent<SpriteRenderer>().sprite = sprites[PlayerPrefs.GetInt("openleveleight")];
                     break;
             }
         }
