@@ -52,7 +52,7 @@ public class GameManagers : MonoBehaviour
     private int level;
     [SerializeField]
     private TextMeshProUGUI text;
-    private int i;
+    private int moves;
     private SaveData instance;
     private Audio_Setting audio;
 
@@ -424,7 +424,7 @@ public class GameManagers : MonoBehaviour
                 break;
         }
         // The move counter goes back to zero for the next deal.
-        i = 0;
+        moves = 0;
     }
 
 
@@ -457,8 +457,8 @@ public class GameManagers : MonoBehaviour
     /// </summary>
     private void Down()
     {
-        i++;
-        text.text = i.ToString();
+        moves++;
+        text.text = moves.ToString();
     }
 
     public void Help()
