@@ -56,16 +56,16 @@ public class LevelManagers : MonoBehaviour
     }
 
     /// <summary>
-    /// Each StartsN waits 1.5 s after the "two" trigger so the fade plays out before the scene
+    /// Each of these waits 1.5 s after the "two" trigger so the fade plays out before the scene
     /// switch.
     /// </summary>
-    IEnumerator Starts1()
+    IEnumerator StartSlides()
     {
          anim.SetTrigger("two");
         yield return new WaitForSeconds(1.5f);
         SceneManager.LoadScene(3); 
     }
-    IEnumerator Starts2()
+    IEnumerator StartTable()
     {
         anim.SetTrigger("two");
         yield return new WaitForSeconds(1.5f);
@@ -73,7 +73,7 @@ public class LevelManagers : MonoBehaviour
         
     }
 
-    IEnumerator Starts3()
+    IEnumerator StartMenu()
     {
         anim.SetTrigger("two");
         yield return new WaitForSeconds(1.5f);
@@ -278,7 +278,7 @@ public class LevelManagers : MonoBehaviour
                 {
                  
                    play = false;
-                    StartCoroutine(Starts1());
+                    StartCoroutine(StartSlides());
                     // Reset so the next Load waits the full delay again.
                     seconds = 1.5f;
                 }
@@ -289,7 +289,7 @@ public class LevelManagers : MonoBehaviour
                     audio._source_Music.clip = audio._level_Machine.Music_Clip_Level[UnityEngine.Random.Range(0,4)];
                     audio._source_Music.Play();
                     play = false;
-                    StartCoroutine(Starts2());
+                    StartCoroutine(StartTable());
                     seconds = 1.5f;
                 }
             }
@@ -298,6 +298,6 @@ public class LevelManagers : MonoBehaviour
 
     public void Menu()
     {
-        StartCoroutine(Starts3());
+        StartCoroutine(StartMenu());
     }
 }
