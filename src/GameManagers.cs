@@ -92,7 +92,7 @@ public class GameManagers : MonoBehaviour
         anim.SetTrigger("one");
         yield break;
     }
-    private IEnumerator Exitgame()
+    private IEnumerator ExitToMenu()
     {
         anim.SetTrigger("two");
         // WaitForSeconds runs on scaled time. Callers set Time.timeScale back to 1 before starting
@@ -105,7 +105,7 @@ public class GameManagers : MonoBehaviour
         audio._source_Music.Play();
         SceneManager.LoadScene(1);
     }
-    private IEnumerator ExitGames()
+    private IEnumerator ExitToLevels()
     {
         anim.SetTrigger("two");
         yield return new WaitForSeconds(1.5f);
@@ -562,7 +562,7 @@ public class GameManagers : MonoBehaviour
             }
             else if (indexer == 4)
             {
-                StartCoroutine(ExitGames());
+                StartCoroutine(ExitToLevels());
             }
             else
             {
@@ -582,7 +582,7 @@ public class GameManagers : MonoBehaviour
         // The scale is set back to 1 before the coroutine starts, because its 1.5 second wait uses
         // scaled time.
         Time.timeScale = 1;
-        StartCoroutine(Exitgame());
+        StartCoroutine(ExitToMenu());
     }
     public void ResumeGame()
     {
