@@ -19,7 +19,7 @@ public class Preview_Logo : MonoBehaviour
     bool _logo_One;
     bool _logo_Two;
 
-    bool _test = true;
+    bool _logo_One_Stage = true;
 
     // Use this for initialization
     void Start()
@@ -67,13 +67,12 @@ public class Preview_Logo : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            // _test is true while the first logo is in play.
-            if (_test)
+            if (_logo_One_Stage)
             {
                 _image_Logo_One.gameObject.SetActive(false);
 
                 _logo_Two = true;
-                _test = false;
+                _logo_One_Stage = false;
             }
             else
             {
@@ -81,14 +80,14 @@ public class Preview_Logo : MonoBehaviour
             }
         }
 
-        if (_test)
+        if (_logo_One_Stage)
         {
             if (_image_Logo_One.color.a <= 0.1f && !_logo_One)
             {
                 _image_Logo_One.gameObject.SetActive(false);
 
                 _logo_Two = true;
-                _test = false;
+                _logo_One_Stage = false;
             }
         }
         else
