@@ -74,7 +74,7 @@ public class Level : MonoBehaviour
     {
         StartCoroutine(Load_Main_Menu_Delay());
         if (_scene_Machine.Level >= 101)
-            Save_Load.SetInt("Cub" + Save_Load.GetInt("CurrentProfile"), (1));
+            Save_Load.SetInt("Cub" + Save_Load.GetInt("CurrentProfile"), 1);
     }
 
     IEnumerator Load_Main_Menu_Delay()
